@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A ring of door pieces that slide outward to open and back to centre to close, shutting itself
+/// after MaxOpenTime seconds.
+/// </summary>
+public class Door : MonoBehaviour
+{
+    public GameObject DoorPiecePrefab;
+    public int PrefabPieces = 8;
+
+    public float MaxOpenDistance = 10f;
+    public float OpenAnimationTime = 1f;
+    public float MaxOpenTime = 10f;
+
+    private bool m_Opening = false;
+    private bool m_Closing = false;
+    private bool m_Open = false;
+    private bool m_Closed = true;
+    private DateTime m_AnimationStart;
+    private float m_OpenDistance = 0;
+
+    private List<DoorPieceAux> doorPieces = new List<DoorPieceAux>();
+    private AudioSource audioData;
+
+    private class DoorPieceAux
+    {
+        public GameObject doorPiece;
+        public float degree;
+        public float rads;
+        public float openRadsAngle; // Open angle in radians.
+    }
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        // With the default 8 pieces each one is 45 degrees, or about 0.785 radians, from the next.
+        var degrees = 360f / PrefabPieces;
+        var radians = (2 * Mathf.PI) / PrefabPieces;
+
+        for (int i = 0; i < PrefabPieces; i++)
+        {
+            var rotation = (float)(i * degrees);
+            var angle = (float)(i * radians);
+
+            // Parented without keeping world position, so each piece starts at the door's local
+            // origin.
+            var door = Instantiate(DoorPiecePrefab, this.gameObject.transform, false);
+            var rot = Quaternion.Euler(0f, rotation, 0f);
+            door.transform.localRotation = rot;
+
+            var doorPiece = new DoorPieceAux();
+            doorPiece.doorPiece = door;
+            doorPiece.degree = rotation;
+            doorPiece.rads = angle;
+            doorPiece.openRadsAngle = angle; // Store the angle in radians in openRadsAngle field.
+
+            doorPieces.Add(doorPiece);
+        }
+
+        audioData = GetComponent<AudioSource>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (m_Opening || m_Closing)
+        {
+            if (m_Opening)
+            {
+                // Lerp by a fraction of the remaining gap, so pieces slow as they near the target
+                // and never quite reach it.
+                m_OpenDistance = Mathf.Lerp(m_OpenDistance, MaxOpenDistance, OpenAnimationTime * Time.deltaTime);
+            }
+            else
+            {
+                m_OpenDistance = Mathf.Lerp(m_OpenDistance, 0, OpenAnimationTime * Time.deltaTime);
+            }
+
+            foreach (var item in doorPieces)
+            {
+                // Sin feeds the x axis and Cos the z axis; piece 0 (angle 0) moves to x = 0, z =
+                // -distance.
+                var z = -(float)(Math.Sin(item.openRadsAngle) * m_OpenDistance);
+                var x = -(float)(Math.Cos(item.openRadsAngle) * m_OpenDistance);
+
+                var newPos = new Vector3
+                {
+                    x = z,
+                    y = item.doorPiece.transform.localPosition.y,
+                    z = x,
+                };
+
+                item.doorPiece.transform.localPosition = newPos;
+            }
+
+            var time = DateTime.Now - m_AnimationStart;
+
+            // The state settles on wall-clock time, so pieces may still be short of their target
+            // when it does.
+            if (time.TotalSeconds > OpenAnimationTime)
+            {
+                // Exactly one of opening or closing is set here, so the door ends either open or
+                // closed.
+                m_Open = m_Opening;
+                m_Closed = m_Closing;
+                m_Closing = m_Opening = false;
+
+                var boxCollider = gameObject.GetComponent<BoxCollider>();
+                // The collider blocks only while fully closed; a BoxCollider must be on this
+                // object.
+                boxCollider.enabled = m_Closed;
+            }
+        }
+
+        // The auto-close timer counts from when opening began, so it includes the animation time.
+        if (m_Open && !m_Closing)
+        {
+            var time = DateTime.Now - m_AnimationStart;
+
+            if (time.TotalSeconds > MaxOpenTime)
+            {
+                Close();
+            }
+        }
+    }
+
+    public void Click()
+    {
+        // Clicks during an animation match neither state and are ignored.
+        if (m_Closed)
+        {
+            Open();
+            return;
+        }
+
+        if (m_Open)
+        {
+            Close();
+        }
+    }
+
+    public void Open()
+    {
+        m_AnimationStart = DateTime.Now;
+        m_Opening = true;
+        m_Closing = false;
+        // Neither open nor closed while animating, which blocks Click until this animation
+        // settles.
+        m_Open = m_Closed = false;
+
+        PlaySound();
+    }
+
+    public void Close()
+    {
+        m_AnimationStart = DateTime.Now;
+        m_Opening = false;
+        m_Closing = true;
+        m_Open = m_Closed = false;
+
+        PlaySound();
+    }
+
+    private void PlaySound()
+    {
+        if (audioData != null)
+            audioData.Play(0);
+    }
+}
