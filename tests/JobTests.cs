@@ -8,15 +8,26 @@ using UnityEngine.UI;
 using Xunit;
 
 // One test a job, through the scripts as the stand-in's frame drives them. They share the engine's static
-// state, so they stay in one class, which xunit runs a test at a time, and each loads a fresh scene.
+// state, so they stay in one class, which xunit runs a test at a time, and each starts from an empty scene.
 public class JobTests
 {
-    private static void Load(Action build)
+    private readonly StringWriter output = new StringWriter();
+
+    public JobTests()
     {
+        Console.SetOut(output);
         Time.timeScale = 1f;
-        Engine.AddScene("Test", build);
+        Engine.AddScene("Test", () => { });
         SceneManager.LoadScene("Test");
         Engine.Frame();
+    }
+
+    // What the console got since the last call: sounds, logs and errors.
+    private string Output()
+    {
+        var text = output.ToString().Trim();
+        output.GetStringBuilder().Clear();
+        return text;
     }
 
     private static void Play(double seconds)
@@ -25,41 +36,27 @@ public class JobTests
             Engine.Frame();
     }
 
-    private static string Output(Action action)
-    {
-        var console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        action();
-        Console.SetOut(console);
-        return output.ToString().Trim();
-    }
-
     [Fact]
     public void DoorOpensAndClosesOnClickAndClosesByItself()
     {
-        Load(() =>
-        {
-            var door = new GameObject("Door").AddComponent<Door>();
-            door.gameObject.AddComponent<BoxCollider>();
-            door.gameObject.AddComponent<AudioSource>().clip = new AudioClip { name = "DoorSound" };
-            door.DoorPiecePrefab = new GameObject("DoorPiece");
-            door.OpenAnimationTime = 0.3f;
-            door.MaxOpenTime = 0.6f;
-        });
+        var door = new GameObject("Door").AddComponent<Door>();
+        var collider = door.gameObject.AddComponent<BoxCollider>();
+        door.gameObject.AddComponent<AudioSource>().clip = new AudioClip { name = "DoorSound" };
+        door.DoorPiecePrefab = new GameObject("DoorPiece");
+        door.OpenAnimationTime = 0.3f;
+        door.MaxOpenTime = 0.6f;
         Engine.Frame();
-        var door = GameObject.Find("Door").GetComponent<Door>();
-        var collider = door.GetComponent<BoxCollider>();
         Assert.Equal(8, door.transform.childCount);
         Assert.Equal(90f, door.transform.GetChild(2).localRotation.eulerAngles.y);
 
-        Assert.Equal("Door plays DoorSound", Output(door.Click));
+        door.Click();
+        Assert.Equal("Door plays DoorSound", Output());
         Play(0.1);
-        Assert.Empty(Output(door.Click));
+        door.Click();
+        Assert.Empty(Output());
         var front = door.transform.GetChild(0).localPosition;
         var side = door.transform.GetChild(2).localPosition;
-        Assert.True(front.z < 0 && Math.Abs(front.x) < 1e-4 && side.x < 0 && Math.Abs(side.z) < 1e-4);
-        Assert.True(collider.enabled);
+        Assert.True(front.z < 0 && Math.Abs(front.x) < 1e-4 && side.x < 0 && Math.Abs(side.z) < 1e-4 && collider.enabled);
         Play(0.3);
         Assert.False(collider.enabled);
 
@@ -69,21 +66,18 @@ public class JobTests
         Assert.True(collider.enabled && door.transform.GetChild(2).localPosition.x > side.x);
 
         door.Click();
-        Assert.Contains("Door plays DoorSound", Output(() => Play(1.1)));
-        Assert.True(collider.enabled);
+        Output();
+        Play(1.1);
+        Assert.True(collider.enabled && Output() == "Door plays DoorSound");
     }
 
     [Fact]
     public void DestroyerRemovesItsObjectAfterLifeTime()
     {
-        Load(() =>
-        {
-            new GameObject("Now").AddComponent<Destroyer>();
-            new GameObject("Later").AddComponent<Destroyer>().lifeTime = 0.2f;
-        });
+        new GameObject("Now").AddComponent<Destroyer>();
+        new GameObject("Later").AddComponent<Destroyer>().lifeTime = 0.2f;
         Engine.Frame();
-        Assert.Null(GameObject.Find("Now"));
-        Assert.NotNull(GameObject.Find("Later"));
+        Assert.True(GameObject.Find("Now") == null && GameObject.Find("Later") != null);
         Play(0.3);
         Assert.Null(GameObject.Find("Later"));
     }
@@ -91,10 +85,9 @@ public class JobTests
     [Fact]
     public void BackpackWeighsItsTools()
     {
-        Load(() => new GameObject("Backpack").AddComponent<ToolBackpack>());
-        var backpack = GameObject.Find("Backpack").GetComponent<ToolBackpack>();
-        Assert.Equal(0, backpack.Weight);
+        var backpack = new GameObject("Backpack").AddComponent<ToolBackpack>();
         var gameObject = backpack.gameObject;
+        Assert.Equal(0, backpack.Weight);
         backpack.tools.AddRange(new Tool[] { gameObject.AddComponent<FireExtinguisher>(), gameObject.AddComponent<Fuse>(),
             gameObject.AddComponent<Riveter>(), gameObject.AddComponent<SteelSheet>(), gameObject.GetComponent<Fuse>() });
         Engine.Frame("1");
@@ -104,9 +97,9 @@ public class JobTests
     [Fact]
     public void EscapePausesAndContinueResumes()
     {
-        Load(() => new GameObject("Canvas").transform.SetParent(new GameObject("Player").AddComponent<MainSceneMenu>().transform));
-        var menu = GameObject.Find("Player").GetComponent<MainSceneMenu>();
-        var canvas = GameObject.Find("Canvas");
+        var menu = new GameObject("Player").AddComponent<MainSceneMenu>();
+        var canvas = new GameObject("Canvas");
+        canvas.transform.SetParent(menu.transform);
         canvas.SetActive(false);
         Time.timeScale = 0f;
         Cursor.lockState = CursorLockMode.None;
@@ -114,10 +107,8 @@ public class JobTests
         foreach (var (input, paused) in new[] { ("", false), ("Escape", true), ("Escape", false), ("Escape", true) })
         {
             Engine.Frame(input);
-            Assert.Equal(paused, canvas.activeSelf);
-            Assert.Equal(paused ? 0f : 1f, Time.timeScale);
-            Assert.Equal(paused ? CursorLockMode.None : CursorLockMode.Locked, Cursor.lockState);
-            Assert.Equal(paused, Cursor.visible);
+            Assert.Equal((paused, paused ? 0f : 1f, paused ? CursorLockMode.None : CursorLockMode.Locked, paused),
+                (canvas.activeSelf, Time.timeScale, Cursor.lockState, Cursor.visible));
         }
         menu.Continue();
         Assert.True(!canvas.activeSelf && Time.timeScale == 1f && Cursor.lockState == CursorLockMode.Locked && !Cursor.visible);
@@ -126,14 +117,10 @@ public class JobTests
     [Fact]
     public void MenuNavigationSelectsTheDefaultOnInputWhileNothingIsSelected()
     {
-        Load(() =>
-        {
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            new GameObject("Other").AddComponent<Selectable>();
-            new GameObject("Navigation").AddComponent<MenuNavigation>().defaultSelection = new GameObject("Play").AddComponent<Selectable>();
-        });
-        var events = EventSystem.current;
-        events.SetSelectedGameObject(GameObject.Find("Other"));
+        var events = new GameObject("EventSystem").AddComponent<EventSystem>();
+        var other = new GameObject("Other");
+        new GameObject("Navigation").AddComponent<MenuNavigation>().defaultSelection = new GameObject("Play").AddComponent<Selectable>();
+        events.SetSelectedGameObject(other);
         Cursor.lockState = CursorLockMode.Locked;
         Cursor.visible = false;
         Engine.Frame("Cancel");
@@ -145,57 +132,51 @@ public class JobTests
             Engine.Frame(input);
             Assert.Equal("Play", events.currentSelectedGameObject.name);
         }
-        events.SetSelectedGameObject(GameObject.Find("Other"));
+        events.SetSelectedGameObject(other);
         Engine.Frame("Submit");
-        Assert.Equal("Other", events.currentSelectedGameObject.name);
+        Assert.Same(other, events.currentSelectedGameObject);
     }
 
     [Fact]
     public void SelectedButtonLoadsItsSceneOnSubmitAndQuitQuits()
     {
         Engine.AddScene("Target", () => new GameObject("Arrived"));
-        Load(() =>
-        {
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            new GameObject("Play").AddComponent<LoadSceneButton>().sceneName = "Target";
-            new GameObject("Nowhere").AddComponent<LoadSceneButton>().sceneName = "Missing";
-        });
-        var play = GameObject.Find("Play");
-        EventSystem.current.SetSelectedGameObject(GameObject.Find("Nowhere"));
-        Assert.StartsWith("Error", Output(() => Engine.Frame("Submit")));
+        var events = new GameObject("EventSystem").AddComponent<EventSystem>();
+        var play = new GameObject("Play").AddComponent<LoadSceneButton>();
+        play.sceneName = "Target";
+        var nowhere = new GameObject("Nowhere").AddComponent<LoadSceneButton>();
+        nowhere.sceneName = "Missing";
+        events.SetSelectedGameObject(nowhere.gameObject);
+        Engine.Frame("Submit");
+        Assert.StartsWith("Error", Output());
         Assert.Equal("Test", SceneManager.GetActiveScene().name);
 
         var quits = 0;
         Action quit = () => quits++;
         Application.quitting += quit;
-        Assert.Equal("MURIO EL JUEGO", Output(play.GetComponent<LoadSceneButton>().Quit));
+        play.Quit();
         Application.quitting -= quit;
-        Assert.Equal(1, quits);
+        Assert.Equal((1, "MURIO EL JUEGO"), (quits, Output()));
 
-        EventSystem.current.SetSelectedGameObject(play);
+        events.SetSelectedGameObject(play.gameObject);
         Engine.Frame("Submit");
-        Assert.Equal("Target", SceneManager.GetActiveScene().name);
         Assert.Equal("Arrived", Assert.Single(SceneManager.GetActiveScene().GetRootGameObjects()).name);
     }
 
     [Fact]
     public void ToggleShowsThePanelAndCancelHidesIt()
     {
-        Load(() =>
-        {
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            var toggle = new GameObject("Options").AddComponent<ToggleGameObjectButton>();
-            toggle.objectToToggle = new GameObject("Panel");
-            toggle.objectToToggle.SetActive(false);
-            toggle.resetSelectionAfterClick = true;
-        });
-        var toggle = GameObject.Find("Options").GetComponent<ToggleGameObjectButton>();
-        EventSystem.current.SetSelectedGameObject(toggle.gameObject);
+        var events = new GameObject("EventSystem").AddComponent<EventSystem>();
+        var toggle = new GameObject("Options").AddComponent<ToggleGameObjectButton>();
+        toggle.objectToToggle = new GameObject("Panel");
+        toggle.objectToToggle.SetActive(false);
+        toggle.resetSelectionAfterClick = true;
+        events.SetSelectedGameObject(toggle.gameObject);
         Engine.Frame("Cancel");
-        Assert.Same(toggle.gameObject, EventSystem.current.currentSelectedGameObject);
+        Assert.Same(toggle.gameObject, events.currentSelectedGameObject);
 
         toggle.SetGameObjectActive(true);
-        Assert.True(toggle.objectToToggle.activeSelf && EventSystem.current.currentSelectedGameObject == null);
+        Assert.True(toggle.objectToToggle.activeSelf && events.currentSelectedGameObject == null);
         Engine.Frame("Cancel");
         Assert.False(toggle.objectToToggle.activeSelf);
     }
@@ -203,16 +184,15 @@ public class JobTests
     [Fact]
     public void EachWarningPlaysItsOwnClipOnTheOneSource()
     {
-        Load(() =>
-        {
-            new GameObject("Warnings").AddComponent<AudioSource>();
-            var warnings = GameObject.Find("Warnings").AddComponent<WarningPlayer>();
-            foreach (var field in typeof(WarningPlayer).GetFields())
-                field.SetValue(warnings, new AudioClip { name = field.Name });
-        });
-        Engine.Frame();
-        var player = GameObject.Find("Warnings").GetComponent<WarningPlayer>();
+        var player = new GameObject("Warnings").AddComponent<WarningPlayer>();
+        player.gameObject.AddComponent<AudioSource>();
         foreach (var field in typeof(WarningPlayer).GetFields())
-            Assert.Equal("Warnings plays " + field.Name, Output(() => typeof(WarningPlayer).GetMethod("Play" + field.Name).Invoke(player, null)));
+            field.SetValue(player, new AudioClip { name = field.Name });
+        Engine.Frame();
+        foreach (var field in typeof(WarningPlayer).GetFields())
+        {
+            typeof(WarningPlayer).GetMethod("Play" + field.Name).Invoke(player, null);
+            Assert.Equal("Warnings plays " + field.Name, Output());
+        }
     }
 }
