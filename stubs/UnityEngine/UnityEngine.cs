@@ -65,7 +65,7 @@ public static class Engine
     }
 
     internal static IEnumerable<GameObject> All(IEnumerable<Transform> level = null) =>
-        (level ?? roots).ToList().SelectMany(t => All(t.children).Prepend(t.gameObject));
+        (level ?? roots).SelectMany(t => All(t.children).Prepend(t.gameObject));
 }
 
 public class Object
