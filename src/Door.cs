@@ -19,7 +19,7 @@ public class Door : MonoBehaviour
     private bool m_Closing = false;
     private bool m_Open = false;
     private bool m_Closed = true;
-    private DateTime m_AnimationStart;
+    private float m_AnimationStart;
     private float m_OpenDistance = 0;
 
     private List<DoorPieceAux> doorPieces = new List<DoorPieceAux>();
@@ -70,13 +70,13 @@ public class Door : MonoBehaviour
         {
             if (m_Opening)
             {
-                // Lerp by a fraction of the remaining gap, so pieces slow as they near the target
-                // and never quite reach it.
-                m_OpenDistance = Mathf.Lerp(m_OpenDistance, MaxOpenDistance, OpenAnimationTime * Time.deltaTime);
+                // A steady speed that covers MaxOpenDistance in OpenAnimationTime seconds of game
+                // time, ending exactly on the target.
+                m_OpenDistance = Mathf.MoveTowards(m_OpenDistance, MaxOpenDistance, MaxOpenDistance / OpenAnimationTime * Time.deltaTime);
             }
             else
             {
-                m_OpenDistance = Mathf.Lerp(m_OpenDistance, 0, OpenAnimationTime * Time.deltaTime);
+                m_OpenDistance = Mathf.MoveTowards(m_OpenDistance, 0, MaxOpenDistance / OpenAnimationTime * Time.deltaTime);
             }
 
             foreach (var item in doorPieces)
@@ -96,11 +96,8 @@ public class Door : MonoBehaviour
                 item.doorPiece.transform.localPosition = newPos;
             }
 
-            var time = DateTime.Now - m_AnimationStart;
-
-            // The state settles on wall-clock time, so pieces may still be short of their target
-            // when it does.
-            if (time.TotalSeconds > OpenAnimationTime)
+            // The state settles once the pieces reach their target.
+            if (m_OpenDistance == (m_Opening ? MaxOpenDistance : 0))
             {
                 // Exactly one of opening or closing is set here, so the door ends either open or
                 // closed.
@@ -118,9 +115,9 @@ public class Door : MonoBehaviour
         // The auto-close timer counts from when opening began, so it includes the animation time.
         if (m_Open && !m_Closing)
         {
-            var time = DateTime.Now - m_AnimationStart;
+            var time = Time.time - m_AnimationStart;
 
-            if (time.TotalSeconds > MaxOpenTime)
+            if (time > MaxOpenTime)
             {
                 Close();
             }
@@ -144,7 +141,7 @@ public class Door : MonoBehaviour
 
     public void Open()
     {
-        m_AnimationStart = DateTime.Now;
+        m_AnimationStart = Time.time;
         m_Opening = true;
         m_Closing = false;
         // Neither open nor closed while animating, which blocks Click until this animation
@@ -156,7 +153,7 @@ public class Door : MonoBehaviour
 
     public void Close()
     {
-        m_AnimationStart = DateTime.Now;
+        m_AnimationStart = Time.time;
         m_Opening = false;
         m_Closing = true;
         m_Open = m_Closed = false;

@@ -57,17 +57,26 @@ public class JobTests
         var front = door.transform.GetChild(0).localPosition;
         var side = door.transform.GetChild(2).localPosition;
         Assert.True(front.z < 0 && Math.Abs(front.x) < 1e-4 && side.x < 0 && Math.Abs(side.z) < 1e-4 && collider.enabled);
+        // A pause holds the pieces where they are, and the door neither open nor closed.
+        Time.timeScale = 0f;
         Play(0.3);
-        Assert.False(collider.enabled);
+        Assert.True(collider.enabled && door.transform.GetChild(0).localPosition.z == front.z);
+        Time.timeScale = 1f;
+        Play(0.3);
+        Assert.True(!collider.enabled && door.transform.GetChild(0).localPosition.z == -10f);
 
-        side = door.transform.GetChild(2).localPosition;
         door.Click();
         Play(0.4);
-        Assert.True(collider.enabled && door.transform.GetChild(2).localPosition.x > side.x);
+        Assert.True(collider.enabled && door.transform.GetChild(0).localPosition.z == 0f);
 
         door.Click();
+        Play(0.4);
         Output();
-        Play(1.1);
+        Time.timeScale = 0f;
+        Play(0.4);
+        Assert.Empty(Output());
+        Time.timeScale = 1f;
+        Play(0.7);
         Assert.True(collider.enabled && Output() == "Door plays DoorSound");
     }
 

@@ -194,12 +194,14 @@ public static class Mathf
 {
     public const float PI = (float)Math.PI;
 
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
+    public static float MoveTowards(float current, float target, float maxDelta) =>
+        Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
 }
 
 public static class Time
 {
     public static float deltaTime { get; internal set; }
+    public static float time => Engine.time;
     public static float timeScale = 1f;
 }
 
