@@ -47,12 +47,12 @@ public class Door : MonoBehaviour
 
             // Parented without keeping world position, so each piece starts at the door's local
             // origin.
-            var door = Instantiate(DoorPiecePrefab, this.gameObject.transform, false);
+            var piece = Instantiate(DoorPiecePrefab, this.gameObject.transform, false);
             var rot = Quaternion.Euler(0f, rotation, 0f);
-            door.transform.localRotation = rot;
+            piece.transform.localRotation = rot;
 
             var doorPiece = new DoorPieceAux();
-            doorPiece.doorPiece = door;
+            doorPiece.doorPiece = piece;
             doorPiece.degree = rotation;
             doorPiece.rads = angle;
             doorPiece.openRadsAngle = angle; // Store the angle in radians in openRadsAngle field.
@@ -83,14 +83,14 @@ public class Door : MonoBehaviour
             {
                 // Sin feeds the x axis and Cos the z axis; piece 0 (angle 0) moves to x = 0, z =
                 // -distance.
-                var z = -(float)(Math.Sin(item.openRadsAngle) * m_OpenDistance);
-                var x = -(float)(Math.Cos(item.openRadsAngle) * m_OpenDistance);
+                var x = -(float)(Math.Sin(item.openRadsAngle) * m_OpenDistance);
+                var z = -(float)(Math.Cos(item.openRadsAngle) * m_OpenDistance);
 
                 var newPos = new Vector3
                 {
-                    x = z,
+                    x = x,
                     y = item.doorPiece.transform.localPosition.y,
-                    z = x,
+                    z = z,
                 };
 
                 item.doorPiece.transform.localPosition = newPos;
