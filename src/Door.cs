@@ -42,14 +42,13 @@ public class Door : MonoBehaviour
 
         for (int i = 0; i < PrefabPieces; i++)
         {
-            var rotation = (float)(i * degrees);
-            var angle = (float)(i * radians);
+            var rotation = i * degrees;
+            var angle = i * radians;
 
             // Parented without keeping world position, so each piece starts at the door's local
             // origin.
             var piece = Instantiate(DoorPiecePrefab, this.gameObject.transform, false);
-            var rot = Quaternion.Euler(0f, rotation, 0f);
-            piece.transform.localRotation = rot;
+            piece.transform.localRotation = Quaternion.Euler(0f, rotation, 0f);
 
             var doorPiece = new DoorPieceAux();
             doorPiece.doorPiece = piece;
@@ -105,19 +104,16 @@ public class Door : MonoBehaviour
                 m_Closed = m_Closing;
                 m_Closing = m_Opening = false;
 
-                var boxCollider = gameObject.GetComponent<BoxCollider>();
                 // The collider blocks only while fully closed; a BoxCollider must be on this
                 // object.
-                boxCollider.enabled = m_Closed;
+                gameObject.GetComponent<BoxCollider>().enabled = m_Closed;
             }
         }
 
         // The auto-close timer counts from when opening began, so it includes the animation time.
         if (m_Open && !m_Closing)
         {
-            var time = Time.time - m_AnimationStart;
-
-            if (time > MaxOpenTime)
+            if (Time.time - m_AnimationStart > MaxOpenTime)
             {
                 Close();
             }

@@ -7,8 +7,7 @@ public class MainSceneMenu : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        var canvasTr = transform.Find("Canvas");
-        canvas = canvasTr.gameObject;
+        canvas = transform.Find("Canvas").gameObject;
 
         // Reset on load, since a scene left while paused would otherwise stay frozen.
         Time.timeScale = 1f;
