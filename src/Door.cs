@@ -54,7 +54,7 @@ public class Door : MonoBehaviour
             doorPiece.doorPiece = piece;
             doorPiece.degree = rotation;
             doorPiece.rads = angle;
-            doorPiece.openRadsAngle = angle; // Store the angle in radians in openRadsAngle field.
+            doorPiece.openRadsAngle = angle;
 
             doorPieces.Add(doorPiece);
         }

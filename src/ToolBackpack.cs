@@ -33,15 +33,15 @@ public class ToolBackpack : MonoBehaviour
     void Update()
     {
         // Only key 1 maps to a type; any other key leaves this null and the loop finds nothing.
-        Type shouldInstance = null;
+        Type selectedToolType = null;
         if (Input.GetKeyDown("1"))
         {
-            shouldInstance = typeof(FireExtinguisher);
+            selectedToolType = typeof(FireExtinguisher);
         }
 
         foreach (var tool in tools)
         {
-            if (shouldInstance != null && shouldInstance.IsInstanceOfType(tool))
+            if (selectedToolType != null && selectedToolType.IsInstanceOfType(tool))
             {
                 return;
             }
